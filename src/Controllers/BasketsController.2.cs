@@ -73,7 +73,7 @@ namespace Basket.Controllers
         [ProducesResponseType(422)]
         public async Task<ActionResult> GetPdf(Guid id)
         {
-            var generatedPdf = await BasketPdfService.GeneratePdf(id);
+            var generatedPdf = await BasketPdfService.GeneratePdf(id, Request.Headers["Accept-Language"]);
            return this.File(generatedPdf.File, System.Net.Mime.MediaTypeNames.Application.Pdf, generatedPdf.FileName);
         }
 

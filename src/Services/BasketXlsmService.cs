@@ -12,7 +12,7 @@ namespace Basket.Services
     /// <summary>
     /// Builds the door-list spreadsheet for one basket from its item configurations.
     /// </summary>
-    public abstract class BasketXlsmService<TBasket>
+    public abstract class BasketXlsmService<TBasket> : IBasketXlsmService
         where TBasket : Models.Entities.Basket
     {
         protected readonly IXlsmService XlsmService;

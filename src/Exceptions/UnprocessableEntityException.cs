@@ -1,0 +1,11 @@
+using System;
+
+namespace Basket.Exceptions
+{
+    public class UnprocessableEntityException : Exception
+    {
+        public UnprocessableEntityException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Basket.JsonApiResponses
+{
+    public class RootErrorJsonApi
+    {
+        public ErrorJsonApi errors { get; set; }
+    }
+}

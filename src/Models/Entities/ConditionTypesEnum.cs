@@ -1,0 +1,16 @@
+namespace Basket.Models.Entities
+{
+    public enum ConditionTypesEnum
+    {
+        ConfiguratorType,
+        InvoiceFees,
+        Potential,
+        TradeType,
+        StepsMin,
+        StepsAverage,
+        StepsBySeries,
+        PickupFee,
+        KnifeDiscount,
+        CostIncrease
+    }
+}

@@ -1,0 +1,6 @@
+namespace Basket.Models.Entities
+{
+    public class OrderItemDetail : BasketItemDetail
+    {
+    }
+}

@@ -1,0 +1,35 @@
+namespace Basket.Types
+{
+    public enum BasketItemTypes
+    {
+        Iso20,
+        NextDoorIso20,
+        Iso45,
+        NextDoorIso45,
+        Iso70,
+        NextDoorIso70,
+        OtherProduct,
+        UpAndOver,
+        DuoPort,
+        NovoRol,
+        FunctionalDoor1Leaf,
+        FunctionalDoor1Leaf_premiovario,
+        FunctionalDoor1Leaf_premioplano,
+        FunctionalDoor1Leaf_premiodeco,
+        FunctionalDoor2Leaf,
+        FunctionalDoor2Leaf_premiovario,
+        FunctionalDoor2Leaf_premioplano,
+        FunctionalDoor2Leaf_premiodeco,
+        FunctionalStandardDoor,
+        FunctionalStandardDoor2Leaf,
+        GarageDooriso20,
+        GarageDooriso45,
+        GarageDooriso70,
+        SideSectionalDoor,
+        RollingGrille,
+        IndustrialSectionalDoor,
+        FireDoor,
+        Tfd,
+        Assembled
+    }
+}

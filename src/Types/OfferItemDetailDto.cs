@@ -1,0 +1,6 @@
+namespace Basket.Types
+{
+    public class OfferItemDetailDto : BasketItemDetailDto
+    {
+    }
+}
