@@ -38,6 +38,8 @@ namespace Basket.Tests
             using var document = JsonDocument.Parse(await client.GetStringAsync("swagger/v1/swagger.json"));
             var page = await client.GetAsync("swagger/index.html");
 
+            // The page renders OpenAPI 3.0.0 to 3.0.3 only.
+            Assert.Matches(@"^3\.0\.[0-3]$", document.RootElement.GetProperty("openapi").GetString());
             var paths = document.RootElement.GetProperty("paths");
             Assert.True(paths.GetProperty("/api/Orders/{id}/generatePdf").TryGetProperty("get", out _));
             Assert.True(paths.GetProperty("/api/Transactions").TryGetProperty("get", out _));
