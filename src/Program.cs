@@ -1,11 +1,9 @@
 using System;
 using Basket;
 using Basket.Configuration;
-using Basket.Controllers;
 using Basket.Database;
 using Basket.Database.Repositories;
 using Basket.Extensions;
-using Basket.Models.Entities;
 using Basket.Overview;
 using Basket.Overview.PostProcessing;
 using Basket.PostProcessing;
