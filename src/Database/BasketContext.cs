@@ -20,6 +20,7 @@ namespace Basket.Database
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
+            // The base types' lists are views of each family's own, which are the navigations.
             modelBuilder.Entity<Models.Entities.Basket>().Ignore(b => b.Items);
             modelBuilder.Entity<BasketItem>().Ignore(i => i.Details).Ignore(i => i.Discounts);
             modelBuilder.Entity<Offer>().HasMany(b => b.Items).WithOne().HasForeignKey(i => i.BasketId);
