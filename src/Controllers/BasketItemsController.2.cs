@@ -61,8 +61,9 @@ namespace Basket.Controllers
         public async Task<IActionResult> Create(List<TDto> itemDto)
         {
             var basketItem = await Service.CreateListAsync(itemDto);
-            // The Location header points only at the first created item; with an empty list the id
-            // is null.
+            // The Location header points only at the first created item; an empty list is answered
+            // without one.
+            if (!basketItem.Any()) return StatusCode(201, basketItem);
             return CreatedAtAction("Get", new {Id = basketItem.FirstOrDefault()?.Id}, basketItem);
         }
 

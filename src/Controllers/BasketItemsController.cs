@@ -65,9 +65,13 @@ namespace Basket.Controllers
         [ProducesResponseType(201)]
         public async Task<IActionResult> Create(List<TDto> itemDto)
         {
-            // The Location header points at the first created item only; on an empty result the id
-            // is null.
+            // The Location header points at the first created item only; an empty result has none, so
+            // it is answered without a Location header.
             var basketItem = await Service.CreateListAsync(itemDto);
+            if (!basketItem.Any())
+            {
+                return StatusCode(201, basketItem);
+            }
 
             return CreatedAtAction(
                 nameof(Get),

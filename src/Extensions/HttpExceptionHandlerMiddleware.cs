@@ -40,7 +40,7 @@ namespace Basket.Extensions
 
         /// <summary>
         /// Virtual so a subclass can map more exception types; the default branch overwrites the
-        /// title, so unknown exceptions never expose their message as the title.
+        /// title and the detail, so unknown exceptions never expose their message.
         /// </summary>
         protected virtual Task HandleExceptionAsync(HttpContext context, Exception exception)
         {
@@ -70,9 +70,8 @@ namespace Basket.Extensions
                     break;
                 default:
                     response.Status = HttpStatusCode.InternalServerError;
-                    // Detail still carries the raw exception message even though the title is
-                    // replaced.
                     response.Title = "Unknown Error";
+                    response.Detail = "An unexpected error occurred.";
                     break;
             }
 
@@ -107,7 +106,7 @@ namespace Basket.Extensions
             string errorLogMessage = $"HttpExceptionHandlerMiddleware";
 
             // Not-found is logged as a warning without a stack trace; every other exception is
-            // logged as an error with its stack trace.
+            // logged as an error with its message and stack trace.
             switch (exception)
             {
                 case ResourceNotFoundException _:
@@ -115,7 +114,7 @@ namespace Basket.Extensions
                     _logger.LogWarning(errorLogMessage);
                     break;
                 default:
-                    errorLogMessage = $"HttpExceptionHandlerMiddleware: { new { title, exception.StackTrace } }";
+                    errorLogMessage = $"HttpExceptionHandlerMiddleware: { new { title, exception.Message, exception.StackTrace } }";
                     _logger.LogError(errorLogMessage);
                     break;
             }

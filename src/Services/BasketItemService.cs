@@ -78,6 +78,11 @@ namespace Basket.Services
                 throw new UnprocessableEntityException("List basketItems with more then 1 basketId can't be processable");
             }
 
+            if (!listOfitemDto.Any())
+            {
+                return new List<TDto>();
+            }
+
             var basketItemDto = listOfitemDto.First();
             var basket = await BasketsRepository.GetAsync(basketItemDto.BasketId);
             if (basket != null)
@@ -89,6 +94,10 @@ namespace Basket.Services
                 {
                     itemDto.Index = index++;
                 }
+            }
+            else
+            {
+                throw new UnprocessableEntityException($"basket with {basketItemDto.BasketId} not exist.");
             }
             
             List<TItem> listOfBasketItem = listOfitemDto.Select(x => Mapper.Map<TItem>(x)).ToList();
@@ -124,7 +133,7 @@ namespace Basket.Services
 
         public async Task DeleteAsync(int id)
         {
-            var basketId = (await BasketItemsRepository.GetAsync(id)).BasketId;
+            var basketId = (await BasketItemsRepository.GetAsync(id) ?? throw new ResourceNotFoundException(id, typeof(TItem).Name)).BasketId;
             await BasketItemsRepository.DeleteAsync(id);
             
             // recalculate prices
@@ -142,6 +151,13 @@ namespace Basket.Services
 
         public async Task<List<TDto>> ProcessOpenCatalogXml(Guid basketId, string productType, Cart cart)
         {
+            var basket = await BasketsRepository.GetAsync(basketId);
+            if (basket == null)
+            {
+                throw new UnprocessableEntityException($"basket with {basketId} not exist.");
+            }
+
+            int index = basket.Items != null && basket.Items.Any() ? basket.Items.Max(i => i.Index) + 1 : 0;
             List<TItem> basketItems = cart.Items.Select(delegate(CartItem cartItem)
             {
                 decimal price = string.IsNullOrWhiteSpace(cartItem.Price)
@@ -149,8 +165,9 @@ namespace Basket.Services
                     : decimal.Parse(cartItem.Price.Replace(',', '.'), CultureInfo.InvariantCulture);
                 return CreateBasketItem(basketId, productType, cartItem, price);
             }).ToList();
+            basketItems.ForEach(item => item.Index = index++);
             await BasketItemsRepository.CreateListAsync(basketItems);
-            var basket = await BasketsRepository.GetAsync(basketId);
+            basket = await BasketsRepository.GetAsync(basketId);
             await DiscountsService.ApplyDiscountsAsync(basket);
             await BasketsRepository.UpdateAsync(basket);
             List<TDto> result = basket.Items.Select(x => Mapper.Map<TDto>(x)).ToList();

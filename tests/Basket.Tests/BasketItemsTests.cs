@@ -53,11 +53,14 @@ namespace Basket.Tests
         }
 
         [Fact]
-        public async Task Adding_an_item_to_an_unknown_basket_answers_422()
+        public async Task Adding_items_to_an_unknown_basket_answers_422()
         {
-            var response = await _api.CreateClient().PostAsync("api/OfferItems", BasketApi.Json(new OfferItemDto { BasketId = Guid.NewGuid(), Quantity = 1 }));
+            var client = _api.CreateClient();
+            var response = await client.PostAsync("api/OfferItems", BasketApi.Json(new OfferItemDto { BasketId = Guid.NewGuid(), Quantity = 1 }));
+            var listed = await client.PostAsync("api/OfferItems/List", BasketApi.Json(new List<OfferItemDto> { new OfferItemDto { BasketId = Guid.NewGuid(), Quantity = 1 } }));
 
             Assert.Equal(HttpStatusCode.UnprocessableEntity, response.StatusCode);
+            Assert.Equal(HttpStatusCode.UnprocessableEntity, listed.StatusCode);
         }
 
         [Fact]
@@ -85,6 +88,7 @@ namespace Basket.Tests
 
             Assert.Equal(HttpStatusCode.NoContent, response.StatusCode);
             Assert.Equal(200m, (await _api.GetAsync<OrderDto>(order.Id)).TotalNetPrice);
+            Assert.Equal(HttpStatusCode.NotFound, (await _api.CreateClient().DeleteAsync($"api/OrderItems/{order.Items.First().Id}")).StatusCode);
         }
 
         [Fact]

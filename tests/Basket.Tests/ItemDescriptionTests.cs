@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
 using Basket.Overview;
+using Basket.Overview.PostProcessing;
 using Basket.Types;
 using Xunit;
 
@@ -70,6 +71,19 @@ namespace Basket.Tests
             var response = await _api.CreateClient().PostAsJsonAsync("api/OfferItems/GetItemDescription", new OfferItemDto { ProductType = productType });
 
             Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+            Assert.Contains("\"Detail\":\"An unexpected error occurred.\"", await response.Content.ReadAsStringAsync());
+        }
+
+        [Fact]
+        public void A_whole_description_gets_the_group_lines_of_its_item()
+        {
+            var description = new BasketItemDescription();
+            var group = description.AddGroup("Sektionaltor");
+
+            new BasketItemDescriptionModifiersRegistry().IncludeModifiers()
+                .Process(description, new BasketItemDescriptionModifierProcessingContext { BasketItem = new OfferItemDto { ProductType = "Iso45" } });
+
+            Assert.Equal(new[] { ("LockHandle", "Ohne Schloss und Griff"), ("Operator", "Ohne Antrieb") }, Elements(group));
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Basket.Overview.PostProcessing
             base.ProcessInternal(value, context);
             if (value is IBasketItemDescriptionGroupsContainer groupsContainer)
             {
-                base.ProcessCollection(groupsContainer.Groups);
+                base.ProcessCollection(groupsContainer.Groups, context);
             }
         }
 
