@@ -89,8 +89,8 @@ namespace Basket.Controllers
         {
             // The raw Accept-Language header is passed on; when it is absent this is an empty
             // value.
-            var SelectedLanguage = Request.Headers["Accept-Language"]; 
-            DocumentDto generatedPdf = await BasketPdfService.GeneratePdf(id, SelectedLanguage);
+            var selectedLanguage = Request.Headers["Accept-Language"]; 
+            DocumentDto generatedPdf = await BasketPdfService.GeneratePdf(id, selectedLanguage);
 
             return File(generatedPdf.File, "application/pdf", generatedPdf.FileName);
         }

@@ -16,38 +16,38 @@ namespace Basket.Services
     public abstract class BasketPdfService<TBasket, TDto> : IBasketPdfService
         where TBasket : Models.Entities.Basket where TDto : BasketDto
     {
-        protected readonly BasketHtmlGenerator OrderHtmlGenerator;
+        protected readonly BasketHtmlGenerator HtmlGenerator;
         protected readonly IGeneratePdf PdfGenerator;
         protected readonly IOptions<BasketPdfConfiguration> Configuration;
-        protected readonly IBasketsRepository<TBasket> OrdersRepository;
+        protected readonly IBasketsRepository<TBasket> BasketsRepository;
         protected readonly IMapper Mapper;
         protected readonly ILogger<BasketPdfService<TBasket, TDto>> Logger;
 
-        protected BasketPdfService(BasketHtmlGenerator orderHtmlGenerator,
+        protected BasketPdfService(BasketHtmlGenerator htmlGenerator,
             IGeneratePdf pdfGenerator,
             IOptions<BasketPdfConfiguration> configuration,
-            IBasketsRepository<TBasket> ordersRepository,
+            IBasketsRepository<TBasket> basketsRepository,
             IMapper mapper,
             ILogger<BasketPdfService<TBasket, TDto>> logger)
         {
-            OrderHtmlGenerator = orderHtmlGenerator;
+            HtmlGenerator = htmlGenerator;
             PdfGenerator = pdfGenerator;
             Configuration = configuration;
-            OrdersRepository = ordersRepository;
+            BasketsRepository = basketsRepository;
             Mapper = mapper;
             Logger = logger;
         }
 
         public async Task<DocumentDto> GeneratePdf(Guid id, string selectedLanguage)
         {
-            var entity = await OrdersRepository.GetAsync(id);
+            var entity = await BasketsRepository.GetAsync(id);
             
             Verification(id, entity);
             AddExtras(entity);
             
             var dto = Mapper.Map<TDto>(entity);
             dto.Date = DateTime.Now;
-            var pdfModel = OrderHtmlGenerator.GetPdfModel(dto, selectedLanguage);
+            var pdfModel = HtmlGenerator.GetPdfModel(dto, selectedLanguage);
 
             Logger.LogInformation($"Generating pdf for {id}");
             var pdf = await PdfGenerator.GetByteArray($"Views/{typeof(TBasket).Name}PdfTemplate.cshtml", pdfModel);

@@ -9,6 +9,6 @@ namespace Basket.Services
     /// </summary>
     public interface IBasketPdfService
     {
-        Task<DocumentDto> GeneratePdf(Guid id, string SelectedLanguage);
+        Task<DocumentDto> GeneratePdf(Guid id, string selectedLanguage);
     }
 }

@@ -11,13 +11,13 @@ namespace Basket.Services
 {
     public class OfferPdfService : BasketPdfService<Offer, OfferDto>
     {
-        public OfferPdfService(BasketHtmlGenerator orderHtmlGenerator,
+        public OfferPdfService(BasketHtmlGenerator htmlGenerator,
             IGeneratePdf pdfGenerator,
             IOptions<BasketPdfConfiguration> configuration,
-            IBasketsRepository<Offer> ordersRepository,
+            IBasketsRepository<Offer> basketsRepository,
             IMapper mapper,
             ILogger<BasketPdfService<Offer, OfferDto>> logger)
-            : base(orderHtmlGenerator, pdfGenerator, configuration, ordersRepository, mapper, logger)
+            : base(htmlGenerator, pdfGenerator, configuration, basketsRepository, mapper, logger)
         {
         }
     }

@@ -11,13 +11,13 @@ namespace Basket.Services
 {
     public class OrderPdfService : BasketPdfService<Order, OrderDto>
     {
-        public OrderPdfService(BasketHtmlGenerator orderHtmlGenerator,
+        public OrderPdfService(BasketHtmlGenerator htmlGenerator,
             IGeneratePdf pdfGenerator,
             IOptions<BasketPdfConfiguration> configuration,
-            IBasketsRepository<Order> ordersRepository,
+            IBasketsRepository<Order> basketsRepository,
             IMapper mapper,
             ILogger<BasketPdfService<Order, OrderDto>> logger)
-            : base(orderHtmlGenerator, pdfGenerator, configuration, ordersRepository, mapper, logger)
+            : base(htmlGenerator, pdfGenerator, configuration, basketsRepository, mapper, logger)
         {
         }
     }
