@@ -33,8 +33,8 @@ namespace Basket
 
         private void SetUserContext()
         {
-            Guid.TryParse((string)_httpContextAccessor.HttpContext.Request.Headers["UserId"], out _userId);
-            int.TryParse((string)_httpContextAccessor.HttpContext.Request.Headers["CompanyId"], out _companyId);
+            Guid.TryParse(_httpContextAccessor.HttpContext.Request.Headers["UserId"], out _userId);
+            int.TryParse(_httpContextAccessor.HttpContext.Request.Headers["CompanyId"], out _companyId);
         }
 
         private void EnsureUserIdIsNotEmpty(Guid userId)

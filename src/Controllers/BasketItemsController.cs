@@ -121,7 +121,7 @@ namespace Basket.Controllers
         [ProducesResponseType(201)]
         public async Task<IActionResult> ProcessOpenCatalogXml(Guid id, string productType)
         {
-            var itemsDto = new List<TDto>();
+            List<TDto> itemsDto;
 
             // Form posts are parsed into a Cart here, while any other body is read whole as UTF-8
             // XML and parsed by the service.

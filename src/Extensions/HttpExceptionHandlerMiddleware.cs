@@ -103,7 +103,7 @@ namespace Basket.Extensions
 
         private void Log(string title, Exception exception)
         {
-            string errorLogMessage = $"HttpExceptionHandlerMiddleware";
+            string errorLogMessage;
 
             // Not-found is logged as a warning without a stack trace; every other exception is
             // logged as an error with its message and stack trace.

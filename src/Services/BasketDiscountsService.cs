@@ -92,14 +92,13 @@ namespace Basket.Services
 
         private static TDiscount DiscountFromCondition(Condition condition, int parentId)
         {
-            var discount = new TDiscount
+            return new TDiscount
             {
                 Description = GetGermanConditionString(condition.ConditionType),
                 Value = condition.Value,
                 ConditionType = condition.ConditionType,
                 BasketItemId = parentId,
             };
-            return discount;
         }
 
         private static string GetGermanConditionString(ConditionTypesEnum conditionType)

@@ -158,7 +158,7 @@ namespace Basket.Services
             }
 
             int index = basket.Items != null && basket.Items.Any() ? basket.Items.Max(i => i.Index) + 1 : 0;
-            List<TItem> basketItems = cart.Items.Select(delegate(CartItem cartItem)
+            List<TItem> basketItems = cart.Items.Select(cartItem =>
             {
                 decimal price = string.IsNullOrWhiteSpace(cartItem.Price)
                     ? decimal.Zero
